@@ -1,0 +1,31 @@
+/*
+ * Lazily created single instance that page buttons call with a page name through LoadPage.
+ */
+using UnityEngine;
+
+public class PageManager
+{
+    static PageManager instance;
+
+    PageManager()
+    {
+    }
+
+    public static PageManager Instance
+    {
+        get
+        {
+            if (instance == null)
+            {
+                instance = new PageManager();
+            }
+            return instance;
+        }
+    }
+
+    public void LoadPage(string page)
+    {
+
+    }
+
+}
