@@ -1,7 +1,8 @@
 /*
  * Queues achievements to announce and shows them one at a time in the panel registered as
- * "Achievement", filling in its icon, title and description. Show unlocks the achievement itself
- * and only queues ones that were still locked.
+ * "Achievement", filling in its icon, title and description. Show unlocks the achievement through
+ * AchievementManager and only queues ones that were still locked. Once the shown panel has finished
+ * hiding, the next queued one is shown.
  */
 using UnityEngine;
 using UnityEngine.UI;
@@ -29,7 +30,7 @@ public class AchievementPanel : MonoBehaviour {
 	public void Show(int id) {
 		var achievement = AchievementManager.Get(id);
 		if (achievement.IsLocked) {
-			achievement.Unlock();
+			AchievementManager.Unlock(id);
 			achievementToShow.Enqueue(achievement);
 			ShowNext();
 		}
@@ -38,6 +39,8 @@ public class AchievementPanel : MonoBehaviour {
 	void ShowNext() {
 		// While isVisible is set, any further achievements stay in the queue.
 		if(!isVisible && achievementToShow.Count>0) {
+			// Listening only while shown, since hiding may deactivate this object before the event.
+			PanelManager.Instance.HideCompleted += OnHideCompleted;
 			PanelManager.Instance.ShowPanel("Achievement");
 			isVisible = true;
 
@@ -45,6 +48,14 @@ public class AchievementPanel : MonoBehaviour {
 			image.sprite = achievement.Icon;
 			title.text = achievement.Name;
 			description.text = achievement.Description;
+		}
+	}
+
+	void OnHideCompleted(RectTransform panel) {
+		if (panel.name == "Achievement") {
+			PanelManager.Instance.HideCompleted -= OnHideCompleted;
+			isVisible = false;
+			ShowNext();
 		}
 	}
 

@@ -16,12 +16,12 @@ public class Equipment
     public string Name { get; set; }
     public EquipmentType Type { get; set; }
     public int Level { get; set; }
-    public bool IsLocked { get; set; }
+    public virtual bool IsLocked { get; set; }
     public bool IsEquiped { get; set; }
     public float LevelNormalized { get { return (float)Level / LevelMax; } }
-    public int Price { get; set; }
+    public virtual int Price { get; set; }
 
-    public void Equip()
+    public virtual void Equip()
     {
         IsEquiped = true;
     }

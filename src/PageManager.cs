@@ -1,7 +1,9 @@
 /*
- * Lazily created single instance that page buttons call with a page name through LoadPage.
+ * Lazily created single instance that page buttons call with a page name through LoadPage, which
+ * loads the scene of that name.
  */
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 public class PageManager
 {
@@ -25,7 +27,7 @@ public class PageManager
 
     public void LoadPage(string page)
     {
-
+        SceneManager.LoadScene(page);
     }
 
 }

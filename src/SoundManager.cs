@@ -32,6 +32,7 @@ public class SoundManager
     /// </summary>
     bool isMusicPaused;
     bool isSoundPaused;
+    float fxPitch = 1;
 
     SoundManager()
     {
@@ -231,9 +232,10 @@ public class SoundManager
 
     public void PlayFx(AudioClip clip)
     {
-        // PlayOneShot lets several fx clips overlap on this single source, and the pitch is set
-        // back to 1 before each one.
-        fx.pitch = 1;
+        // PlayOneShot lets several fx clips overlap on this single source. Each clip plays at the
+        // pitch the pitched overload asked for, else at 1, and that request is used up by it.
+        fx.pitch = fxPitch;
+        fxPitch = 1;
         if (clip != null)
         {
             fx.PlayOneShot(clip);
@@ -254,7 +256,7 @@ public class SoundManager
 
     public void PlayFx(string name, float volume, float pitch)
     {
-        fx.pitch = pitch;
+        fxPitch = pitch;
         PlayFx(name, volume);
     }
 

@@ -1,0 +1,1 @@
+public enum EnemyState { Warmup, Idle, Aim, Attack, Recover, Dead }
