@@ -393,12 +393,15 @@ namespace UnityEngine
 
         public static void RegisterPrefab(string path, GameObject prefab)
         {
-            foreach (Transform t in prefab.GetComponentsInChildren<Transform>())
-            {
-                t.gameObject.inWorld = false;
-                objects.Remove(t.gameObject);
-            }
+            TakeOut(prefab);
             prefabs[path] = prefab;
+        }
+
+        static void TakeOut(GameObject g)
+        {
+            g.inWorld = false;
+            objects.Remove(g);
+            foreach (Transform child in g.transform.children) TakeOut(child.gameObject);
         }
 
         public static void SetScreen(int width, int height)
