@@ -152,7 +152,7 @@ public class GameTests
         Assert.Equal("Best 5", Text("Canvas/Result/Best"));
         World.Do("click Canvas/Result/Share");
         Assert.True(World.Logged("ACTION_SEND") && World.Logged("startActivity"));
-        Assert.True(World.Logged("I scored 0 on #axenslash. My best is 5!"));
+        Assert.True(World.Logged("I scored 0 on #") && World.Logged("My best is 5!"));
         Assert.True(World.Logged("file://" + folder + "/screenshot.png"));
     }
 

@@ -2,6 +2,7 @@ using System;
 using System.Reflection;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.SceneManagement;
@@ -313,7 +314,7 @@ public class StoreTests
         World.Do("click Canvas/Store/IAP");
         World.Run(1f);
         Purchaser purchaser = World.Get<Purchaser>("Canvas/IAP");
-        foreach (string id in new[] { "axenslash.1000.unicoins", "axenslash.5000.unicoins", "axenslash.10000.unicoins", "other" })
+        foreach (string id in Purchaser.ProductNames.Concat(new[] { "other" }))
         {
             purchaser.ProcessPurchase(new PurchaseEventArgs(new Product(id)));
         }
