@@ -629,7 +629,7 @@ namespace UnityEngine
             {
                 bool engine = t.Assembly == typeof(Component).Assembly;
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (!f.IsNotSerialized && (engine || f.IsPublic))
+                    if (!f.IsDefined(typeof(NonSerializedAttribute)) && (engine || f.IsPublic))
                         f.SetValue(to, Remap(f.GetValue(from), map));
             }
         }
