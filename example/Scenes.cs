@@ -27,8 +27,9 @@ public static class Scenes
         laser = Item("Laser", false, typeof(RangeEnemy));
         laser.GetComponent<RangeEnemy>().projectile = Item("LaserProjectile", true, typeof(LaserProjectile), typeof(DespawnAfter));
         // The beam reaches forward along its facing.
-        laser.GetComponent<RangeEnemy>().projectile.GetComponent<CircleCollider2D>().offset = new Vector2(2f, 0f);
-        laser.GetComponent<RangeEnemy>().projectile.GetComponent<CircleCollider2D>().radius = 1.5f;
+        CircleCollider2D beam = laser.GetComponent<RangeEnemy>().projectile.GetComponent<CircleCollider2D>();
+        beam.offset = new Vector2(2f, 0f);
+        beam.radius = 1.5f;
         bomber = Item("Bomber", false, typeof(RangeEnemy));
         bomber.GetComponent<RangeEnemy>().projectile = Item("AreaProjectile", true, typeof(AreaProjectile), typeof(DespawnAfter));
 

@@ -494,8 +494,6 @@ namespace UnityEngine
             }
         }
 
-        internal static string ActiveScene { get { return activeScene; } }
-
         internal static void RequestLoad(string name, AsyncOperation operation)
         {
             if (!scenes.ContainsKey(name))
@@ -549,13 +547,14 @@ namespace UnityEngine
         {
             Behaviour b = c as Behaviour;
             if (b == null || hold > 0) return;
-            bool active = !b.destroyed && b.go.inWorld && b.go.activeInHierarchy;
-            if (active && !b.awoken)
+            Func<bool> active = () => !b.destroyed && b.go.inWorld && b.go.activeInHierarchy;
+            if (active() && !b.awoken)
             {
                 b.awoken = true;
                 Call(b, "Awake", null, false);
             }
-            bool on = active && b.enabled && !b.destroyed && b.go.activeInHierarchy;
+            // Asked again: Awake may have deactivated or destroyed it.
+            bool on = b.enabled && active();
             if (on && !b.on)
             {
                 b.on = true;
@@ -755,6 +754,6 @@ namespace UnityEngine.SceneManagement
             return operation;
         }
 
-        public static Scene GetActiveScene() { return new Scene { name = EngineHost.ActiveScene }; }
+        public static Scene GetActiveScene() { return new Scene { name = EngineHost.activeScene }; }
     }
 }
