@@ -34,9 +34,9 @@ public static class AchievementManager {
 
             Achievements.Clear();
 
-            // Each child of the document's last node becomes one achievement, and a repeated Id
-            // makes Add throw.
-            foreach (XmlNode node in doc.LastChild.ChildNodes) {
+            // Each element child of the document's last node becomes one achievement, and a
+            // repeated Id makes Add throw.
+            foreach (XmlNode node in doc.LastChild.SelectNodes("*")) {
                 Achievement achievement = new Achievement(node);
                 Achievements.Add(achievement.Id, achievement);
                 if (!achievement.IsLocked) {

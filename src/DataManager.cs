@@ -52,7 +52,7 @@ public static class DataManager {
         // inside the text are kept.
         Regex regex = new Regex("^\\s+|(?<!\\S)[^\\S\\r\\n]+|\\s+$");
 
-        foreach (XmlNode node in doc.LastChild.ChildNodes) {
+        foreach (XmlNode node in doc.LastChild.SelectNodes("*")) {
             // The first attribute of each node is the key, and a repeated key makes Add throw.
             data.Add(node.Attributes[0].Value, regex.Replace(node.InnerText, string.Empty));
         }

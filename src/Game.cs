@@ -154,6 +154,7 @@ public class Game : MonoBehaviour
 
     private void FadeMusic(AudioClip clip, float duration)
     {
-        DOTween.To(() => SoundManager.Instance.MusicVolume, (float vol) => SoundManager.Instance.MusicVolume = vol, 0f, duration / 2).SetLoops(2, LoopType.Yoyo).OnStepComplete(() => SoundManager.Instance.PlayMusic(clip));
+        bool played = false;
+        DOTween.To(() => SoundManager.Instance.MusicVolume, (float vol) => SoundManager.Instance.MusicVolume = vol, 0f, duration / 2).SetLoops(2, LoopType.Yoyo).OnStepComplete(() => { if (!played) SoundManager.Instance.PlayMusic(clip); played = true; });
     }
 }

@@ -86,6 +86,7 @@ public class GiftStrip : MonoBehaviour, IStrip
     void Start()
     {
         SetFirstGift();
+        OnEnable();
     }
 
     void OnEnable()

@@ -113,7 +113,7 @@ public class TextManager
         // whitespace. For example, "  a  b\n   c " becomes "a b\nc".
         Regex regex = new Regex("^\\s+|(?<!\\S)[^\\S\\r\\n]+|\\s+$");
 
-        foreach (XmlNode node in doc.LastChild.ChildNodes)
+        foreach (XmlNode node in doc.LastChild.SelectNodes("*"))
         {
             // The first attribute is the key, and a repeated key makes Add throw.
             data.Add(node.Attributes[0].Value, regex.Replace(node.InnerText, string.Empty));

@@ -222,10 +222,13 @@ public class KitTests
         Assert.Equal("Data not found.", tm.GetText("No"));
         Assert.Equal("Data not found.", DataManager.Get("No"));
         string file = Path.Combine(Application.persistentDataPath, "de.xml");
-        File.WriteAllText(file, "<Texts><Text id=\"Play\"> Spielen </Text></Texts>");
+        File.WriteAllText(file, "<Texts><!-- de --><Text id=\"Play\"> Spielen </Text></Texts>");
         tm.LoadFile(file);
         Assert.Equal("de", tm.CurrentLanguage);
         Assert.Equal("Spielen", tm.GetText("Play"));
+        File.Copy(file, Path.Combine(AppContext.BaseDirectory, "Resources", "Texts", "de.xml"), true);
+        DataManager.Load("de");
+        Assert.Equal("Spielen", DataManager.Get("Play"));
         int n = 0;
         Action f = () => n++;
         tm.LanguageChanged += f;
