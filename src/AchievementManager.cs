@@ -7,7 +7,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Xml;
-using System;
 
 public static class AchievementManager {
     public static int Count { get { return Achievements.Count; } }
@@ -45,7 +44,7 @@ public static class AchievementManager {
             }
 
             AchievementsOrdered = new List<Achievement>(Achievements.Values);
-            AchievementsOrdered.Sort(new Comparison<Achievement>(Compare));
+            AchievementsOrdered.Sort(Compare);
         }
     }
 

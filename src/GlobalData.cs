@@ -7,8 +7,8 @@ public static class GlobalData
 
     public static void Initialize()
     {
-        PlaygroundMinLimit = (Camera.main.ScreenToWorldPoint(Vector3.zero)).ClampZAxis() + new Vector3(1f, 1f);
-        PlaygroundMaxLimit = (Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height))).ClampZAxis() - new Vector3(1f, 1f);
+        PlaygroundMinLimit = Camera.main.ScreenToWorldPoint(Vector3.zero).ClampZAxis() + new Vector3(1f, 1f);
+        PlaygroundMaxLimit = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height)).ClampZAxis() - new Vector3(1f, 1f);
     }
 
     public static Vector3 ClampToPlayground(Vector3 position)

@@ -76,8 +76,7 @@ public class Hero : MonoBehaviour
         {
             if (Input.GetMouseButtonDown(0))
             {
-                Vector3 targetPosition = Camera.main.ScreenToWorldPoint(Input.mousePosition).ClampZAxis();
-                Attack(targetPosition);
+                Attack(Camera.main.ScreenToWorldPoint(Input.mousePosition).ClampZAxis());
             }
         }
     }
@@ -87,7 +86,7 @@ public class Hero : MonoBehaviour
         startPosition = transform.position;
         targetPosition = position;
 
-        direction = Quaternion.Euler(0, 0, Random.Range(-halfAngle, halfAngle)) * (Vector3.Normalize(targetPosition - startPosition));
+        direction = Quaternion.Euler(0, 0, Random.Range(-halfAngle, halfAngle)) * Vector3.Normalize(targetPosition - startPosition);
         targetPosition = startPosition + direction * distance;
         finalPosition = GlobalData.ClampToPlayground(targetPosition);
 

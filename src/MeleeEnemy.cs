@@ -56,8 +56,8 @@ public class MeleeEnemy : Enemy
 			{
 				// Only the dominant axis gets a sign and the other is 0, so the animator gets one
 				// of four facings. On an exact diagonal, both values are 0.
-				anim.SetFloat("DirectionX", (Mathf.Abs(direction.x) > Mathf.Abs(direction.y) ? Mathf.Sign(direction.x) : 0));
-				anim.SetFloat("DirectionY", (Mathf.Abs(direction.y) > Mathf.Abs(direction.x) ? Mathf.Sign(direction.y) : 0));
+				anim.SetFloat("DirectionX", Mathf.Abs(direction.x) > Mathf.Abs(direction.y) ? Mathf.Sign(direction.x) : 0);
+				anim.SetFloat("DirectionY", Mathf.Abs(direction.y) > Mathf.Abs(direction.x) ? Mathf.Sign(direction.y) : 0);
 				anim.SetTrigger("Aim");
 			}
 			startTime = Time.time;
@@ -82,8 +82,8 @@ public class MeleeEnemy : Enemy
 
 			if (anim)
 			{
-				anim.SetFloat("DirectionX", (Mathf.Abs(direction.x) > Mathf.Abs(direction.y) ? Mathf.Sign(direction.x) : 0));
-				anim.SetFloat("DirectionY", (Mathf.Abs(direction.y) > Mathf.Abs(direction.x) ? Mathf.Sign(direction.y) : 0));
+				anim.SetFloat("DirectionX", Mathf.Abs(direction.x) > Mathf.Abs(direction.y) ? Mathf.Sign(direction.x) : 0);
+				anim.SetFloat("DirectionY", Mathf.Abs(direction.y) > Mathf.Abs(direction.x) ? Mathf.Sign(direction.y) : 0);
 				anim.SetTrigger("Attack");
 			}
 

@@ -95,9 +95,8 @@ public static class PlayerData
                     TotalPlayTime = reader.Read<DateTime>() - DateTime.MinValue;
                     LastPlayDate = reader.Read<DateTime>();
                     int equipedSkinId = reader.Read<int>();
-                    List<Skin> tempSkins = reader.ReadList<Skin>();
-                    foreach (Skin t in tempSkins)
-                        Skins[t.Id - 1].Level = t.Level;
+                    foreach (Skin savedSkin in reader.ReadList<Skin>())
+                        Skins[savedSkin.Id - 1].Level = savedSkin.Level;
                     Skin = Skins[ equipedSkinId - 1 ];
                 }
                 else if (version == 2)
@@ -110,9 +109,8 @@ public static class PlayerData
                     LastPlayDate = reader.Read<DateTime>();
                     NextGiftDate = reader.Read<DateTime>();
                     int equipedSkinId = reader.Read<int>();
-                    List<Skin> tempSkins = reader.ReadList<Skin>();
-                    foreach (Skin t in tempSkins)
-                        Skins[t.Id - 1].Level = t.Level;
+                    foreach (Skin savedSkin in reader.ReadList<Skin>())
+                        Skins[savedSkin.Id - 1].Level = savedSkin.Level;
                     Skin = Skins[ equipedSkinId - 1 ];
                 }
             }

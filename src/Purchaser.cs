@@ -118,6 +118,6 @@ public class Purchaser : MonoBehaviour, IStoreListener
 
     public void OnPurchaseFailed(Product product, PurchaseFailureReason error)
     {
-        Debug.Log(string.Format("Purchase: FAILED" + "\n" + "error:" + error, new object[0]));
+        Debug.Log("Purchase: FAILED" + "\n" + "error:" + error);
     }
 }

@@ -60,7 +60,7 @@ public class Spawner : MonoBehaviour
         {
             if (GameData.EnemyCount < spawnCountLimit)
             {
-                if (Time.time >= (lastSpawnTime) + spawnTime)
+                if (Time.time >= lastSpawnTime + spawnTime)
                 {
                     Spawn();
                 }

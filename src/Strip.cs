@@ -17,7 +17,7 @@ public class Strip : MonoBehaviour
         float delay = 0.2f;
         foreach (Transform t in transform)
         {
-            t.DOScale(Vector3.zero, 0.5f).From().SetEase(Ease.OutBack).SetDelay((delay * (i++) + 0.5f + startDelay));
+            t.DOScale(Vector3.zero, 0.5f).From().SetEase(Ease.OutBack).SetDelay(delay * i++ + 0.5f + startDelay);
         }
     }
 }
