@@ -15,17 +15,17 @@ public class AI : MonoBehaviour
         {
             Enemy[] enemies = FindObjectsOfType<Enemy>();
             Transform closest = null;
-            float sqrDistance = 0f;
+            float closestSqrDistance = 0f;
 
             foreach (Enemy enemy in enemies)
             {
                 if (enemy.State != EnemyState.Dead)
                 {
                     float sqrDist = Vector3.SqrMagnitude(enemy.transform.position - transform.position);
-                    if (closest == null || sqrDist < sqrDistance)
+                    if (closest == null || sqrDist < closestSqrDistance)
                     {
                         closest = enemy.transform;
-                        sqrDistance = sqrDist;
+                        closestSqrDistance = sqrDist;
                     }
                 }
             }

@@ -31,9 +31,9 @@ public class GiftStrip : MonoBehaviour, IStrip
             bag.Add(150, 30);
             bag.Add(200, 10);
             bag.Add(400, 1);
-            int r = bag.Next();
+            int amount = bag.Next();
 
-            PlayerData.Money += r;
+            PlayerData.Money += amount;
 
             PlayerData.NextGiftDate = DateTime.Now + GiftTime;
 
@@ -42,7 +42,7 @@ public class GiftStrip : MonoBehaviour, IStrip
             Button.SetActive(false);
             Timer.SetActive(true);
             Reward.SetActive(true);
-            Reward.GetComponent<Text>().text = r.ToString();
+            Reward.GetComponent<Text>().text = amount.ToString();
 
             DOVirtual.DelayedCall(1f, () =>
             {
@@ -53,7 +53,7 @@ public class GiftStrip : MonoBehaviour, IStrip
 
             Analytics.CustomEvent("Gift", new Dictionary<string, object>
             {
-                {"Amount", r}
+                {"Amount", amount}
             });
         }
     }

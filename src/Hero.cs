@@ -123,11 +123,11 @@ public class Hero : MonoBehaviour
     {
         if (State == HeroState.Attack || State == HeroState.Recover)
         {
-            float delta = (Time.time - startTime) / (distance / speed);
+            float progress = (Time.time - startTime) / (distance / speed);
 
-            if (delta <= 1)
+            if (progress <= 1)
             {
-                Vector3 newPos = GlobalData.ClampToPlayground(Vector3.Lerp(startPosition, targetPosition, DOVirtual.EasedValue(0, 1, delta, ease)));
+                Vector3 newPos = GlobalData.ClampToPlayground(Vector3.Lerp(startPosition, targetPosition, DOVirtual.EasedValue(0, 1, progress, ease)));
 
                 if (State == HeroState.Attack)
                 {

@@ -99,12 +99,12 @@ public class MeleeEnemy : Enemy
 	{
 		// Progress runs from 0 to 1 over distance / speed seconds, which is 4 / 5 = 0.8 s with the
 		// default values.
-		var time = (Time.time - startTime) / (distance / speed);
-        if (time <= 1)
+		var progress = (Time.time - startTime) / (distance / speed);
+        if (progress <= 1)
         {
 			// The eased progress picks a point on the straight line, and that point is then
 			// clamped into the playground.
-			var position = GlobalData.ClampToPlayground(Vector3.Lerp(startPosition, targetPosition, DOVirtual.EasedValue(0, 1, time, ease)));
+			var position = GlobalData.ClampToPlayground(Vector3.Lerp(startPosition, targetPosition, DOVirtual.EasedValue(0, 1, progress, ease)));
 			// Sweeping the collider from its current position to the new one catches the hero even
 			// when a fast step would jump past. Only the Hero layer is tested.
 			foreach (var hit in Physics2D.CircleCastAll(transform.position + (Vector3)collider.offset, collider.radius, direction, Vector3.Magnitude(position - transform.position), 1 << LayerMask.NameToLayer("Hero")))

@@ -40,9 +40,9 @@ public class Purchaser : MonoBehaviour, IStoreListener
         // Create a builder, first passing in a suite of Unity provided stores.
         var builder = ConfigurationBuilder.Instance(StandardPurchasingModule.Instance());
 
-        foreach (var Name in ProductNames)
+        foreach (var productName in ProductNames)
         {
-            builder.AddProduct(Name, ProductType.Consumable);
+            builder.AddProduct(productName, ProductType.Consumable);
         }
 
         UnityPurchasing.Initialize(this, builder);

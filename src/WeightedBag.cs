@@ -42,14 +42,14 @@ public class WeightedBag<T>
 
     public T Next()
     {
-        int item = UnityEngine.Random.Range(0, sum);
-        int value = 0;
+        int draw = UnityEngine.Random.Range(0, sum);
+        int runningTotal = 0;
         foreach (var pair in data)
         {
-            value += pair.Value;
+            runningTotal += pair.Value;
             // With counts A=2 and B=3, a draw of 3 fails at A's running total of 2 and succeeds at
             // B's total of 5. An empty bag skips the loop and returns default.
-            if (item < value)
+            if (draw < runningTotal)
             {
                 return pair.Key;
             }
