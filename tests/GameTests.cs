@@ -30,8 +30,8 @@ public class GameTests
 
     static bool Active(string path) { return Commands.Find(path).activeInHierarchy; }
 
-    [Fact] // Job 1: the Loader shows a loading line, then starts Mode1 for the starting skin.
-    public void Job01_LoaderStartsMode1()
+    [Fact] // The Loader shows a loading line, then starts Mode1 for the starting skin.
+    public void LoaderStartsMode1()
     {
         World.Start("Loader");
         World.Run(0.1f);
@@ -41,8 +41,8 @@ public class GameTests
         Assert.Equal("Mode1", SceneManager.GetActiveScene().name);
     }
 
-    [Fact] // Job 2: playground from the camera, Start panel then its Play button, menu music, the enemy below stays still.
-    public void Job02_SceneStartsStill()
+    [Fact] // Playground from the camera, Start panel then its Play button, menu music, the enemy below stays still.
+    public void SceneStartsStill()
     {
         World.Start("Mode1");
         GlobalData.PlaygroundMaxLimit = Vector3.zero;
@@ -57,8 +57,8 @@ public class GameTests
         Assert.Equal(EnemyState.Warmup, enemy.State);
     }
 
-    [Fact] // Job 3: Play hides Start, opens the HUD at 0, fades to the game theme and spawns from the pool.
-    public void Job03_PlayOpensHudAndSpawns()
+    [Fact] // Play hides Start, opens the HUD at 0, fades to the game theme and spawns from the pool.
+    public void PlayOpensHudAndSpawns()
     {
         Play();
         World.Run(1f);
@@ -71,8 +71,8 @@ public class GameTests
         Assert.Equal(2, UnityEngine.Object.FindObjectsOfType<Enemy>().Length);
     }
 
-    [Fact] // Job 4: a tap on the enemy below makes the hero dash through it: a kill, the HUD, effects and sounds.
-    public void Job04_TapKillsEnemyBelow()
+    [Fact] // A tap on the enemy below makes the hero dash through it: a kill, the HUD, effects and sounds.
+    public void TapKillsEnemyBelow()
     {
         Play();
         World.Do("tap 360 490");
@@ -85,8 +85,8 @@ public class GameTests
         Assert.True(World.Logged("Audio Fx: HeroAttack") && World.Logged("Audio Fx: EnemyHit"));
     }
 
-    [Fact] // Job 5: the melee enemy dashes into the idle hero, who dies and ends the game; laser and bomber fire from the pool.
-    public void Job05_EnemiesAttackAndKillHero()
+    [Fact] // The melee enemy dashes into the idle hero, who dies and ends the game; laser and bomber fire from the pool.
+    public void EnemiesAttackAndKillHero()
     {
         Play();
         PoolMaster.Spawn("Items", "Laser", new Vector3(2, 3));
@@ -101,8 +101,8 @@ public class GameTests
         Assert.NotNull(Commands.Find("AreaProjectile"));
     }
 
-    [Fact] // Job 6: with the AI component the hero attacks the nearest living enemy by itself.
-    public void Job06_AIAttacksNearest()
+    [Fact] // With the AI component the hero attacks the nearest living enemy by itself.
+    public void AIAttacksNearest()
     {
         Play(true);
         World.Run(0.3f);
@@ -110,8 +110,8 @@ public class GameTests
         Assert.Equal(1, GameData.KillCount);
     }
 
-    [Fact] // Job 7: game over saves, takes a screenshot, shows the result and a strip, sends analytics, brings back the menu music.
-    public void Job07_GameOverSavesAndShowsResult()
+    [Fact] // Game over saves, takes a screenshot, shows the result and a strip, sends analytics, brings back the menu music.
+    public void GameOverSavesAndShowsResult()
     {
         string folder = Play();
         World.Do("tap 360 490");
@@ -130,8 +130,8 @@ public class GameTests
         Assert.StartsWith("Audio Music: MenuTheme", World.Log.Last(l => l.StartsWith("Audio Music")));
     }
 
-    [Fact] // Job 8: Play on the Result panel starts a fresh game.
-    public void Job08_PlayAgain()
+    [Fact] // Play on the Result panel starts a fresh game.
+    public void PlayAgain()
     {
         Play();
         Over();
@@ -143,8 +143,8 @@ public class GameTests
         Assert.False(Active("Canvas/Result"));
     }
 
-    [Fact] // Job 9 and the "Best N" result: Share sends the Android intent with the score message and the screenshot.
-    public void Job09_ShareSendsIntent()
+    [Fact] // Share sends the Android intent with the score message and the screenshot; the "Best N" result.
+    public void ShareSendsIntent()
     {
         string folder = Play();
         PlayerData.BestScore = 5;
@@ -156,8 +156,8 @@ public class GameTests
         Assert.True(World.Logged("file://" + folder + "/screenshot.png"));
     }
 
-    [Fact] // Rule: the kill that reaches 25 adds the Laser to the spawns, and a high difficulty spawns more enemies, faster.
-    public void Rule_SpawnerKindsAndPace()
+    [Fact] // The kill that reaches 25 adds the Laser to the spawns, and a high difficulty spawns more enemies, faster.
+    public void SpawnerKindsAndPace()
     {
         Play();
         GameData.KillCount = 24;
@@ -176,8 +176,8 @@ public class GameTests
         Assert.True(GameData.EnemyCount >= count + 3);
     }
 
-    [Fact] // Rule: the dash stops at the playground's edge.
-    public void Rule_DashStaysInPlayground()
+    [Fact] // The dash stops at the playground's edge.
+    public void DashStaysInPlayground()
     {
         Play();
         World.Do("tap 0 640");
@@ -185,8 +185,8 @@ public class GameTests
         Assert.Equal(-2.6f, Hero.transform.position.x, 2);
     }
 
-    [Fact] // Rule: a hero hit while attacking survives, hit while recovering dies; time slows until game over a real second later.
-    public void Rule_HeroHitBranches()
+    [Fact] // A hero hit while attacking survives, hit while recovering dies; time slows until game over a real second later.
+    public void HeroHitBranches()
     {
         Play();
         World.Do("tap 0 640");
@@ -204,8 +204,8 @@ public class GameTests
         Assert.Equal(1f, Time.timeScale);
     }
 
-    [Fact] // Rule: enemies and effects come from the pool and are reused once despawned or finished; an active copy is not.
-    public void Rule_PoolReuses()
+    [Fact] // Enemies and effects come from the pool and are reused once despawned or finished; an active copy is not.
+    public void PoolReuses()
     {
         World.Start("Mode1");
         World.Run(1f);

@@ -42,8 +42,8 @@ public class KitTests
 
     static Transform Canvas() { return Ui("Canvas", null, typeof(Canvas)); }
 
-    [Fact] // Job 18: panels shown and hidden through tweens, messages, callbacks, events and buttons
-    public void Job18_Panels()
+    [Fact] // Panels shown and hidden through tweens, messages, callbacks, events and buttons
+    public void PanelsShowAndHide()
     {
         World.Start();
         var c = Canvas();
@@ -81,8 +81,8 @@ public class KitTests
         Assert.False(b.gameObject.activeSelf);
     }
 
-    [Fact] // Rule: while a panel's tween runs, a second show and a hide are ignored
-    public void Rule_PanelTweenBlocks()
+    [Fact] // While a panel's tween runs, a second show and a hide are ignored
+    public void PanelTweenBlocks()
     {
         World.Start();
         var a = Panel("A", Canvas());
@@ -97,8 +97,8 @@ public class KitTests
         Assert.True(a.gameObject.activeSelf);
     }
 
-    [Fact] // Job 19: press feedback, click sound and click event
-    public void Job19_Buttons()
+    [Fact] // Press feedback, click sound and click event
+    public void ButtonsGiveFeedbackAndClick()
     {
         World.Start();
         var b = new GameObject("B").AddComponent<uGUIClickButton>();
@@ -116,8 +116,8 @@ public class KitTests
         Assert.Equal(1, n);
     }
 
-    [Fact] // Job 19, issue 7: a uGUILoadPage click loads its page's scene
-    public void Job19_LoadPageLoadsScene()
+    [Fact] // A uGUILoadPage click loads its page's scene
+    public void LoadPageLoadsScene()
     {
         World.Start();
         var p = new GameObject("P").AddComponent<uGUILoadPage>();
@@ -127,8 +127,8 @@ public class KitTests
         Assert.Equal("Store", SceneManager.GetActiveScene().name);
     }
 
-    [Fact] // Job 20: channels with volume events and mute; the sound button toggles mutes and sprite
-    public void Job20_Sound()
+    [Fact] // Channels with volume events and mute; the sound button toggles mutes and sprite
+    public void SoundChannelsAndMuteButton()
     {
         World.Start();
         var s = SoundManager.Instance;
@@ -156,8 +156,8 @@ public class KitTests
         Assert.False(s.MusicMute || s.SoundMute || s.FxMute);
     }
 
-    [Fact] // Issue 7: the pitched fx plays at its pitch, a button click at 1
-    public void Job20_FxPitch()
+    [Fact] // The pitched fx plays at its pitch, a button click at 1
+    public void FxPlaysAtItsPitch()
     {
         World.Start();
         SoundManager.Instance.FxMute = false;
@@ -167,8 +167,8 @@ public class KitTests
         Assert.True(World.Logged("Button (volume 0.5, pitch 1)"));
     }
 
-    [Fact] // Rule: resume restarts only what was paused while playing
-    public void Rule_PauseResume()
+    [Fact] // Resume restarts only what was paused while playing
+    public void ResumeOnlyWhatWasPaused()
     {
         World.Start();
         var s = SoundManager.Instance;
@@ -183,8 +183,8 @@ public class KitTests
         Assert.Equal(2, World.Log.Count(l => l.Contains("Audio Music: R")));
     }
 
-    [Fact] // Job 21: labels and language buttons follow TextManager; DataManager answers ids
-    public void Job21_Texts()
+    [Fact] // Labels and language buttons follow TextManager; DataManager answers ids
+    public void TextsFollowLanguage()
     {
         World.Start();
         var tm = TextManager.Instance;
@@ -208,8 +208,8 @@ public class KitTests
         Assert.Equal("Store", DataManager.Get("Store"));
     }
 
-    [Fact] // Rules: whitespace, missing id, missing file, loading from a file path
-    public void Rule_Texts()
+    [Fact] // Whitespace, missing id, missing file, loading from a file path
+    public void TextEdgeCases()
     {
         World.Start();
         var tm = TextManager.Instance;
@@ -243,8 +243,8 @@ public class KitTests
         Assert.Equal("Data not found.", tm.GetText("Play"));
     }
 
-    [Fact] // Issue 6 and rules: achievements load with icons, ordered, a double unlock counted once
-    public void Rule_Achievements()
+    [Fact] // Achievements load with icons, ordered, a double unlock counted once
+    public void AchievementsLoadOrderAndCount()
     {
         World.Start();
         AchievementManager.LockAll();
@@ -262,8 +262,8 @@ public class KitTests
         Assert.True(AchievementManager.Get(2).IsLocked);
     }
 
-    [Fact] // Job 22, issue 7: two achievements counted and announced in turn as the panel closes
-    public void Job22_AchievementPanel()
+    [Fact] // Two achievements counted and announced in turn as the panel closes
+    public void AchievementPanelAnnouncesInTurn()
     {
         World.Start();
         AchievementManager.LockAll();
@@ -283,8 +283,8 @@ public class KitTests
         Assert.Equal(AchievementManager.Get(2).Name, t.text);
     }
 
-    [Fact] // Job 23: an effect played at a position, its instance reused
-    public void Job23_Effects()
+    [Fact] // An effect played at a position, its instance reused
+    public void EffectPlaysAndIsReused()
     {
         World.Start();
         var spark = new GameObject("Spark");
@@ -299,8 +299,8 @@ public class KitTests
         Assert.True(ps.gameObject.activeInHierarchy && ps.isPlaying);
     }
 
-    [Fact] // Job 24: follow, camera, UV scroll, group fade and strip
-    public void Job24_Motion()
+    [Fact] // Follow, camera, UV scroll, group fade and strip
+    public void MotionFollowsScrollsAndFades()
     {
         World.Start();
         var t = new GameObject("T").transform;
@@ -339,8 +339,8 @@ public class KitTests
         Assert.Equal(1, s.localScale.y);
     }
 
-    [Fact] // Job 25 and rules: bag odds, empty bag, shuffle rounds, FindInHierarchy
-    public void Job25_Utilities()
+    [Fact] // Bag odds, empty bag, shuffle rounds, FindInHierarchy
+    public void BagsAndFindInHierarchy()
     {
         World.Start();
         var w = new WeightedBag<string>();

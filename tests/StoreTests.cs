@@ -25,9 +25,9 @@ public class StoreTests
 
     static void Restart() { PlayerData.Initialize(); PlayerData.Load(); }
 
-    // Job 10: a ready gift gives coins, saves, shows the reward, starts the countdown and schedules notifications.
+    // A ready gift gives coins, saves, shows the reward, starts the countdown and schedules notifications.
     [Fact]
-    public void Job10_GiftGivesCoinsAndCountsDown()
+    public void GiftGivesCoinsAndCountsDown()
     {
         World.Start("Mode1");
         PlayUntilOver();
@@ -48,9 +48,9 @@ public class StoreTests
         Assert.True(PlayerData.NextGiftDate > DateTime.Now.AddHours(5.9));
     }
 
-    // Job 11: the ad strip shows a rewarded video; a finished one gives 20 coins and shows the reward.
+    // The ad strip shows a rewarded video; a finished one gives 20 coins and shows the reward.
     [Fact]
-    public void Job11_RewardedAdGives20Coins()
+    public void RewardedAdGives20Coins()
     {
         World.Start("Mode1");
         PlayerData.NextGiftDate = DateTime.Now.AddHours(1);
@@ -66,9 +66,9 @@ public class StoreTests
         Assert.Equal("20", Text("Canvas/Result/Reward"));
     }
 
-    // Job 12: pause stops time and music, resume brings both back.
+    // Pause stops time and music, resume brings both back.
     [Fact]
-    public void Job12_PauseAndResume()
+    public void PauseAndResume()
     {
         World.Start("Mode1");
         World.Run(1.5f);
@@ -87,9 +87,9 @@ public class StoreTests
         Assert.Equal(GameState.Play, GameData.State);
     }
 
-    // Job 13: Escape quits on Start, goes to the Loader after game over, and steps back out of the store.
+    // Escape quits on Start, goes to the Loader after game over, and steps back out of the store.
     [Fact]
-    public void Job13_BackKey()
+    public void BackKey()
     {
         World.Start("Mode1");
         World.Run(1.5f);
@@ -113,9 +113,9 @@ public class StoreTests
         Assert.Equal("Loader", SceneManager.GetActiveScene().name);
     }
 
-    // Job 14 and issue 6: the store opens on the equipped skin; a swiped-to locked skin is bought, kept, upgraded, equipped and played.
+    // The store opens on the equipped skin; a swiped-to locked skin is bought, kept, upgraded, equipped and played.
     [Fact]
-    public void Job14_StoreBuysUpgradesAndEquips()
+    public void StoreBuysUpgradesAndEquips()
     {
         World.Start("Mode1");
         PlayerData.Money = 1000;
@@ -155,9 +155,9 @@ public class StoreTests
         Assert.Equal(1f / 3, World.Get<ScrollRect>("Canvas/Store/Skins/Scroll").horizontalNormalizedPosition, 3);
     }
 
-    // Job 15: Credits and IAP pages open from the store page and go back to it.
+    // Credits and IAP pages open from the store page and go back to it.
     [Fact]
-    public void Job15_StorePages()
+    public void StorePages()
     {
         World.Start("Store");
         World.Run(1f);
@@ -174,9 +174,9 @@ public class StoreTests
         }
     }
 
-    // Job 16: the IAP page shows the packs from the billing stand-in, swipes between them, and a purchase is declined.
+    // The IAP page shows the packs from the billing stand-in, swipes between them, and a purchase is declined.
     [Fact]
-    public void Job16_InAppPurchases()
+    public void InAppPurchases()
     {
         World.Start("Store");
         World.Run(1f);
@@ -195,9 +195,9 @@ public class StoreTests
         Assert.Equal(0, PlayerData.Money);
     }
 
-    // Job 17: PlayerData saves and loads its file, the equipped skin and levels kept.
+    // PlayerData saves and loads its file, the equipped skin and levels kept.
     [Fact]
-    public void Job17_SaveAndLoad()
+    public void SaveAndLoad()
     {
         World.Start();
         PlayerData.Money = 123;
@@ -217,9 +217,9 @@ public class StoreTests
         Assert.True(PlayerData.Skins[1].IsLocked);
     }
 
-    // Rule: a version 1 file loads; a missing file keeps defaults; a damaged one logs an error and keeps defaults.
+    // A version 1 file loads; a missing file keeps defaults; a damaged one logs an error and keeps defaults.
     [Fact]
-    public void Rule_SaveVersions()
+    public void SaveVersions()
     {
         string folder = World.Start();
         using (ES2Writer w = ES2Writer.Create("save.dat"))
@@ -253,9 +253,9 @@ public class StoreTests
         Assert.Equal(1, PlayerData.Skin.Id);
     }
 
-    // Rule: the store's upgradable, too poor, maxed and locked skins.
+    // The store's upgradable, too poor, maxed and locked skins.
     [Fact]
-    public void Rule_StoreSkinStates()
+    public void StoreSkinStates()
     {
         World.Start("Store");
         PlayerData.Skins[0].Level = 9;
@@ -281,9 +281,9 @@ public class StoreTests
         Assert.Equal("Store", SceneManager.GetActiveScene().name);
     }
 
-    // Rule: a gift not yet ready shows its timer, hides its button and gives nothing until the time comes.
+    // A gift not yet ready shows its timer, hides its button and gives nothing until the time comes.
     [Fact]
-    public void Rule_GiftBeforeReady()
+    public void GiftBeforeReady()
     {
         World.Start("Mode1");
         PlayUntilOver();
@@ -305,9 +305,9 @@ public class StoreTests
         Assert.False(Active("Canvas/Result/GiftStrip/Timer"));
     }
 
-    // Rule: a paid purchase adds its pack's coins (nothing for an unknown id) and saves.
+    // A paid purchase adds its pack's coins (nothing for an unknown id) and saves.
     [Fact]
-    public void Rule_PaidPurchases()
+    public void PaidPurchases()
     {
         World.Start("Store");
         World.Run(1f);
